@@ -15,9 +15,7 @@ public class MoveClient : MonoBehaviour {
         {
             Touch touch = Input.GetTouch(0);
             Vector2 v = Camera.main.ScreenToWorldPoint(new Vector2(touch.position.x, touch.position.y));
-            // Both axes are divided by screen width, so y spans 0 to height/width rather than 0 to
-            // 1.
-            Vector2 delta = new Vector2(touch.position.x  / Screen.width, touch.position.y  / Screen.width);
+            Vector2 delta = new Vector2(touch.position.x  / Screen.width, touch.position.y  / Screen.height);
             if (touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Moved)
             {
 

@@ -10,6 +10,8 @@ public class NetworkClientUI : MonoBehaviour
     static NetworkClient client;
     private static string id;
 
+    public string serverAddress = "192.168.43.115";
+
     // Use this for initialization
     void Start()
     {
@@ -53,7 +55,7 @@ public class NetworkClientUI : MonoBehaviour
     void Connect()
     {
         // Connect is asynchronous, so this Send can run before the connection is up.
-        client.Connect("192.168.43.115", 25000);
+        client.Connect(serverAddress, 25000);
         StringMessage msg = new StringMessage();
         msg.value = "";
 
