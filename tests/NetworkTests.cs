@@ -40,7 +40,9 @@ public class NetworkTests
         Assert.True(Play.Until(() => Play.All<Food>().Length == 5));
         for (int i = 0; i < 60; i++)
             Send("p|1.5|0.5");
-        Assert.True(Play.Until(() => Play.Gripper(1).transform.position.x > 7.8f));
+        Assert.True(Play.Until(() => Play.Gripper(1).transform.position.x > 7.87f));
+        Thread.Sleep(50);
+        Play.Frames(1);
         Assert.Equal(8 - 0.5f / 4, Play.Gripper(1).transform.position.x, 3);
     }
 
