@@ -180,17 +180,13 @@ namespace UnityEngine
             return gameObject.GetComponentInChildren<T>();
         }
 
-        public T GetComponentInParent<T>()
-        {
-            return gameObject.GetComponentInParent<T>();
-        }
     }
 
     public class Transform : Component
     {
         private Transform _parent;
         internal List<Transform> children = new List<Transform>();
-        public Vector3 localPosition;
+        internal Vector3 localPosition;
 
         public Vector3 position
         {
