@@ -33,17 +33,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Clones the object with its children and components; fields that point inside the copy
-        /// point at the copy's own objects.
+        /// Clones the object with its children and components, their fields copied.
         /// </summary>
         public static GameObject Instantiate(GameObject original)
         {
-            var copies = new Dictionary<Object, Object>();
-            GameObject copy = original.Copy(null, copies);
-            foreach (Component c in copies.Values.OfType<Component>())
-                foreach (FieldInfo f in Engine.Fields(c.GetType()))
-                    if (f.GetValue(c) is Object o && copies.TryGetValue(o, out Object mine))
-                        f.SetValue(c, mine);
+            GameObject copy = original.Copy(null);
             Engine.Wake();
             return copy;
         }
@@ -132,22 +126,19 @@ namespace UnityEngine
             return new[] { this }.Concat(transform.children.SelectMany(c => c.gameObject.Tree()));
         }
 
-        internal GameObject Copy(Transform parent, Dictionary<Object, Object> copies)
+        internal GameObject Copy(Transform parent)
         {
             var copy = new GameObject(name) { tag = tag, activeSelf = activeSelf };
             copy.transform.parent = parent;
             copy.transform.localPosition = transform.localPosition;
-            copies[this] = copy;
-            copies[transform] = copy.transform;
             foreach (Component c in components)
             {
                 Component mine = copy.AddComponent(c.GetType());
                 foreach (FieldInfo f in Engine.Fields(c.GetType()))
                     f.SetValue(mine, f.GetValue(c));
-                copies[c] = mine;
             }
             foreach (Transform child in transform.children)
-                child.gameObject.Copy(copy.transform, copies);
+                child.gameObject.Copy(copy.transform);
             return copy;
         }
 
