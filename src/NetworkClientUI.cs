@@ -60,9 +60,8 @@ public class NetworkClientUI : MonoBehaviour
         msg.value = "";
 
         client.Send(888, msg);
-        // The id is a random number from 0 to 99, so two phones can draw the same id and share one
-        // player.
-        id = "" + UnityEngine.Random.Range(0,100).GetHashCode();
+        // A new Guid, so no two phones share an id and a player.
+        id = "" + System.Guid.NewGuid();
       
     }
 

@@ -64,9 +64,8 @@ public class NetworkServerUI : MonoBehaviour
                     mappingPlayer.Add(split[0], playerS[index]);
                     index++;
                 
-                    // The game starts once exactly PlayersCount players have joined; later ids are
-                    // ignored.
-                    if(index == manager.PlayersCount)
+                    // The game starts once PlayersCount players have joined; later ids are ignored.
+                    if(index >= manager.PlayersCount)
                     {
                             manager.Init();
                             init = true;

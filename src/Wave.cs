@@ -147,6 +147,10 @@ public class Wave : MonoBehaviour {
         if(foodCounter == 1 && foods[0].GetComponent<Food>().FoodHealthProperty == Food.FoodHealth.bad)
         {
             foodCounter--;
+            // Whoever holds the discarded item lets it go first, as at the end of a wave.
+            FoodController lastFood = foods[0].GetComponentInChildren<FoodController>();
+            if (lastFood.currentGriper != null)
+                lastFood.currentGriper.GetComponent<PointOfEffectController>().ReleaseFood(lastFood.gameObject);
             Destroy(foods[0]);
             foods.RemoveAt(0);
         }

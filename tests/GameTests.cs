@@ -84,6 +84,7 @@ public class GameTests
         Food[] plate = Foods();
         Assert.Equal(new[] { "gold-rigatone", "bad-rigatone", "rigatone", "rigatone", "rigatone" },
             plate.Select(f => f.GetComponentInChildren<SpriteRenderer>().sprite.name));
+        Touch(Play.Gripper(1), plate[1]);
         for (int i = 0; i < 4; i++)
         {
             plate[i == 1 ? 4 : i].timeToDie();
@@ -92,6 +93,10 @@ public class GameTests
         // The lone bad item left is discarded, and the empty plate brings a new one.
         Assert.Equal(5, Foods().Length);
         Assert.Empty(Foods().Intersect(plate));
+        // Player 1 held the discarded item, and so grips again.
+        Food next = Foods()[2];
+        Touch(Play.Gripper(1), next);
+        Assert.Equal(next.GetComponentInChildren<FoodController>().gameObject, Assert.Single(Play.Held(1)));
     }
 
     [Fact]

@@ -49,7 +49,7 @@ public class NetworkTests
     [Fact]
     public void ThePhoneConnectsAndSendsTouchesAsScreenFractions()
     {
-        Lobby(1);
+        Lobby(2);
         Scenes.Controller();
         NetworkClientUI client = Play.All<NetworkClientUI>()[0];
         MoveClient cursor = Play.All<MoveClient>()[0];
@@ -58,12 +58,23 @@ public class NetworkTests
         Play.Frames(10);
         Assert.Empty(server.mappingPlayer);
         Input.mousePosition = new Vector3(100, 1000);
+        Random.InitState(1);
         Play.Press(0);
-        Assert.True(Play.Until(() => Play.All<Food>().Length == 5 && Play.Gripper(1).transform.position.x > 3.95f));
+        Assert.True(Play.Until(() => Play.Gripper(1).transform.position.x > 3.95f));
         Assert.True(client.isConnect());
         // Touching (1440, 810) of 1920 x 1080 sends 0.75|0.75, which is (4, 2.25) in the world.
         Assert.True((Play.Gripper(1).transform.position - new Vector3(4, 2.25f)).sqrMagnitude < 0.01f);
         Assert.True((cursor.transform.position - new Vector3(4, 2.25f)).sqrMagnitude < 0.01f);
+
+        // A second phone with the same random state takes player 2, and the game starts.
+        Object.Destroy(client.gameObject);
+        Object.Destroy(cursor.gameObject);
+        Scenes.Controller();
+        Play.Frames(1);
+        Random.InitState(1);
+        Play.Press(0);
+        Assert.True(Play.Until(() => Play.All<Food>().Length == 5));
+        Assert.Equal(2, server.mappingPlayer.Count);
     }
 
     [Fact]

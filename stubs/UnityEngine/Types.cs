@@ -135,9 +135,16 @@ namespace UnityEngine
 
     public static class Random
     {
+        private static System.Random random = new System.Random();
+
+        public static void InitState(int seed)
+        {
+            random = new System.Random(seed);
+        }
+
         public static float value
         {
-            get { return (float)System.Random.Shared.NextDouble(); }
+            get { return (float)random.NextDouble(); }
         }
 
         public static float Range(float min, float max)
@@ -147,7 +154,7 @@ namespace UnityEngine
 
         public static int Range(int min, int max)
         {
-            return System.Random.Shared.Next(min, max);
+            return random.Next(min, max);
         }
     }
 
