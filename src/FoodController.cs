@@ -41,8 +41,7 @@ public class FoodController : MonoBehaviour {
     public void UpdatePhysics(Vector2 target,float speed)
     {
         
-        Vector2 parentPos = _body.position;
-        _body.MovePosition(Vector2.Lerp(parentPos, target, Time.deltaTime * speed));
+        _body.MovePosition(Vector2.Lerp(_body.position, target, Time.deltaTime * speed));
         
     }
 }

@@ -14,7 +14,7 @@ public class MoveClient : MonoBehaviour {
         if (Input.touchCount > 0)
         {
             Touch touch = Input.GetTouch(0);
-            Vector2 v = Camera.main.ScreenToWorldPoint(new Vector2(touch.position.x, touch.position.y));
+            Vector2 v = Camera.main.ScreenToWorldPoint(touch.position);
             Vector2 delta = new Vector2(touch.position.x  / Screen.width, touch.position.y  / Screen.height);
             if (touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Moved)
             {

@@ -36,8 +36,7 @@ public class NetworkServerUI : MonoBehaviour
     }
     void ServerReceiveMessage(NetworkMessage message)
     {
-        StringMessage msg = new StringMessage();
-        msg.value = message.ReadMessage<StringMessage>().value;
+        StringMessage msg = message.ReadMessage<StringMessage>();
         Debug.Log(msg.value);
 
         
