@@ -17,20 +17,20 @@ public class OnBorder : MonoBehaviour {
         {
 		if (Player != null)
 		{     
-			GameObject gs = other.gameObject;
+			GameObject food = other.gameObject;
            // Only scores food held by this border's own player.
-           if (gs.CompareTag("food")&& Player.GetComponent<PointOfEffectController>().HasGrippedThatFood(gs))
+           if (food.CompareTag("food")&& Player.GetComponent<PointOfEffectController>().HasGrippedThatFood(food))
            {
-                Player.GetComponent<PointOfEffectController>().ReleaseFood(gs);
+                Player.GetComponent<PointOfEffectController>().ReleaseFood(food);
                 // Food left without a wave is released but not scored.
-                if (gs.transform.parent.GetComponent<Food>().wave != null)
+                if (food.transform.parent.GetComponent<Food>().wave != null)
                 {
-                    gs.transform.parent.GetComponent<Food>().wave.GetComponent<Wave>().subCounter(gs.transform.parent.gameObject);
+                    food.transform.parent.GetComponent<Food>().wave.GetComponent<Wave>().subCounter(food.transform.parent.gameObject);
 
                     // Scores the item, then applies the golden or spoiled effect.
                     Player.GetComponentInParent<Player>().addScore();
 
-                    Player.GetComponentInParent<Player>().UpdateStatus(gs.GetComponentInParent<Food>().FoodHealthProperty);
+                    Player.GetComponentInParent<Player>().UpdateStatus(food.GetComponentInParent<Food>().FoodHealthProperty);
                 }
             }
         }		

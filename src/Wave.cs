@@ -134,13 +134,13 @@ public class Wave : MonoBehaviour {
     /// Removes an eaten item. If only one item is left and it is bad, it is discarded too, so a
     /// plate never ends stuck on spoiled food. An empty plate brings a new one while the wave runs.
     /// </summary>
-    public void subCounter(GameObject oob)
+    public void subCounter(GameObject eatenFood)
     {
         foodCounter--;
 
         
 
-        int index =  foods.FindIndex(x => x.GetComponent<Food>().id == oob.GetComponent<Food>().id);
+        int index =  foods.FindIndex(x => x.GetComponent<Food>().id == eatenFood.GetComponent<Food>().id);
 
         foods.RemoveAt(index);
 
@@ -155,7 +155,7 @@ public class Wave : MonoBehaviour {
             foods.RemoveAt(0);
         }
 
-        Destroy(oob);
+        Destroy(eatenFood);
 
         if (foodCounter==0 && !finish)
         {
